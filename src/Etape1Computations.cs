@@ -21,7 +21,7 @@ public class Etape1Computations : MonoBehaviour {
 	public GameObject Explanation;
 
 	/// <summary>
-	/// Counts completed checks; OnClickExplanation leaves the stage when it reaches nbrVerifs.
+	/// Counts completed checks; OnClickExplanation ends the stage when it reaches nbrVerifs.
 	/// </summary>
 	private int Verifs;
 
@@ -283,14 +283,15 @@ public class Etape1Computations : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Leaving happens only when the explanation is closed, so the last explanation is still read
-	/// before returning to the main menu.
+	/// The stage ends only when the explanation is closed, so the last explanation is still read
+	/// before the chrono stops and the results screen shows.
 	/// </summary>
 	void OnClickExplanation(){
 		Explanation.SetActiveRecursively(false);
 		
 		if(Verifs==nbrVerifs){
-			Application.LoadLevel("Menus_Principaux");
+			startChrono = false;
+			ComputeRate();
 		}
 	}
 
