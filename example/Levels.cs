@@ -152,9 +152,10 @@ public static class Levels
 		Box("Tunnel/Zone", 2, new Vector3(4, 6, 20)).isTrigger = true;
 		Add<DisableObjects>("Tunnel/Zone").theObject = Make("Tunnel/Trees");
 		Material wall = new Material("wall");
+		At("Buildings", 15, 300);
 		for (int i = 0; i < 2; i++)
 		{
-			GameObject house = At("Buildings/House" + i, 15, 300 + 20 * i);
+			GameObject house = At("Buildings/House" + i, 0, 20 * i);
 			house.AddComponent<MeshFilter>().mesh = Cube(10);
 			house.AddComponent<MeshRenderer>().material = wall;
 			Add<MeshFilter>("Tunnel/Trees/Tree" + i).mesh = Cube(2);

@@ -357,8 +357,8 @@ public class JobTests
 		Mesh combined = O("Buildings").GetComponent<MeshFilter>().mesh;
 		Assert.Equal(16, combined.vertices.Length);
 		Assert.Equal(72, combined.triangles.Length);
-		Assert.Equal(325f, combined.vertices.Max(v => v.z), 3);
-		Assert.Equal(295f, combined.vertices.Min(v => v.z), 3);
+		Assert.Equal(25f, combined.vertices.Max(v => v.z), 3);
+		Assert.Equal(-5f, combined.vertices.Min(v => v.z), 3);
 		Assert.True(O("Buildings").renderer.enabled);
 		Assert.False(O("Buildings/House0").renderer.enabled);
 	}
