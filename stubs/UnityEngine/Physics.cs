@@ -25,11 +25,7 @@ namespace UnityEngine
 			set { kinematic = value; if (value) speed = Vector3.zero; }
 		}
 
-		public Vector3 position
-		{
-			get { return transform.position; }
-			set { transform.position = value; }
-		}
+		public Vector3 position { get { return transform.position; } }
 
 		/// <summary>Changes the velocity by force / mass over this step.</summary>
 		public void AddForce(Vector3 force)
@@ -123,7 +119,7 @@ namespace UnityEngine
 
 	public struct JointSpring
 	{
-		public float spring, damper, targetPosition;
+		public float spring, damper;
 	}
 
 	public struct WheelFrictionCurve

@@ -16,11 +16,7 @@ namespace UnityEngine
 
 		public Vector3[] vertices = new Vector3[0];
 
-		public int subMeshCount
-		{
-			get { return submeshes.Count; }
-			set { while (submeshes.Count < value) submeshes.Add(new int[0]); submeshes.RemoveRange(value, submeshes.Count - value); }
-		}
+		public int subMeshCount { get { return submeshes.Count; } }
 
 		/// <summary>All submeshes' triangles; setting them makes one submesh.</summary>
 		public int[] triangles
@@ -30,13 +26,12 @@ namespace UnityEngine
 		}
 
 		public int[] GetTriangles(int submesh) { return submeshes[submesh]; }
-		public void SetTriangles(int[] triangles, int submesh) { submeshes[submesh] = triangles; }
 	}
 
 	public class MeshFilter : Component
 	{
 		public Mesh mesh;
-		public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
+		public Mesh sharedMesh { get { return mesh; } }
 	}
 
 	public class Renderer : Component
