@@ -103,13 +103,19 @@ public class Host
 	public static GameObject Find(string path)
 	{
 		string[] names = path.Split('/');
-		GameObject root = Engine.Objects.FirstOrDefault(o => o.transform.parent == null && o.name == names[0]);
-		Transform t = root == null ? null : root.transform;
+		Transform t = Root(names[0]);
 		for (int i = 1; i < names.Length && t != null; i++)
 			t = t.FindChild(names[i]);
 		if (t == null)
 			throw new ArgumentException("no object " + path);
 		return t.gameObject;
+	}
+
+	/// <summary>The level's top object of that name, or null.</summary>
+	public static Transform Root(string name)
+	{
+		GameObject root = Engine.Objects.FirstOrDefault(o => o.transform.parent == null && o.name == name);
+		return root == null ? null : root.transform;
 	}
 
 	// Stands in for the trigger zones: OnTriggerEnter and OnTriggerExit when a body comes in or leaves.

@@ -239,13 +239,7 @@ public static class Levels
 		Transform t = null;
 		foreach (string name in path.Split('/'))
 		{
-			Transform next = null;
-			if (t != null)
-				next = t.FindChild(name);
-			else
-				foreach (GameObject o in Engine.Objects)
-					if (o.transform.parent == null && o.name == name)
-						next = o.transform;
+			Transform next = t != null ? t.FindChild(name) : Host.Root(name);
 			if (next == null)
 			{
 				next = new GameObject(name).transform;
