@@ -121,7 +121,7 @@ public class Host
 	// Stands in for the trigger zones: OnTriggerEnter and OnTriggerExit when a body comes in or leaves.
 	void SendTriggers()
 	{
-		Rigidbody[] bodies = Engine.Objects.Where(o => o.active && o.GetComponent<Rigidbody>() != null).Select(o => o.GetComponent<Rigidbody>()).ToArray();
+		Rigidbody[] bodies = Engine.Objects.Where(o => o.active).Select(o => o.GetComponent<Rigidbody>()).Where(b => b != null).ToArray();
 		foreach (GameObject o in Engine.Objects.ToArray())
 		{
 			BoxCollider box = o.GetComponent<BoxCollider>();
