@@ -565,7 +565,7 @@ public class Car : MonoBehaviour {
 	}
 	
 	void ReachSpeed(float targetSpeedKmH){
-		float currentVelocitKmH = relativeVelocity.z;
+		float currentVelocitKmH = relativeVelocity.z*3.6f;
 			
 		if(targetSpeedKmH==0){
 			stopIA=true;	

@@ -243,13 +243,15 @@ public class JobTests
 	public void A_following_car_keeps_behind_cars_and_stops_for_a_red_light_and_a_stop_sign()
 	{
 		Host host = Stage(2);
-		Do(host, "run 8");
-		Assert.Equal(0, Body("CarFollow").velocity.z);
-		Assert.InRange(O("CarStopAndGo").transform.position.z - O("CarFollow").transform.position.z, 4.5f, 10f);
+		// Closing on a car that stops, it slows to the gap in km/h and creeps up, well behind.
+		Do(host, "run 7");
+		Assert.Equal(0, Body("CarStopAndGo").velocity.z);
+		Assert.InRange(Body("CarFollow").velocity.z, 0.1f, 1f);
+		Assert.InRange(O("CarStopAndGo").transform.position.z - O("CarFollow").transform.position.z, 10f, 15f);
 
 		// The light turns red again at 22 s, until 32 s; without stopping a car would pass in 4.5 s.
 		O("CarStopAndGo").transform.position = new Vector3(4, 0, 900);
-		Do(host, "run 14");
+		Do(host, "run 15");
 		Assert.True(ZAfter(host, 380, 9) < 397);
 		Do(host, "run 5");
 		Assert.True(O("CarFollow").transform.position.z > 400);
