@@ -164,13 +164,13 @@ public class Computations : MonoBehaviour {
 		else
 		{
 			// Euler x is reported in 0..360, so a nose-up pitch of 1 to 20 degrees appears as
-			// 340..359. Angles above 10 (and below 340) burn nothing; the remaining band,
-			// including level, burns 0.00325.
+			// 340..359. Angles above 10 up to 340 burn nothing; the rest, including level
+			// and less than one degree nose-up, burns 0.00325.
 			if(truckTR.rotation.eulerAngles.x < 359 && truckTR.rotation.eulerAngles.x > 340)
 			{
 				fuelConsumption = 0.0091f;
 			}
-			else if(truckTR.rotation.eulerAngles.x > 10)
+			else if(truckTR.rotation.eulerAngles.x > 10 && truckTR.rotation.eulerAngles.x <= 340)
 			{
 				fuelConsumption = 0;
 			}

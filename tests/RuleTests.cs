@@ -58,6 +58,7 @@ public class RuleTests
 	[InlineData(false, 0f, "1", 0.013f, true)]
 	[InlineData(true, 0f, "0.5", 0.00325f, false)]
 	[InlineData(true, -5f, "0.5", 0.0091f, true)]
+	[InlineData(true, -0.5f, "0.5", 0.00325f, false)]
 	[InlineData(true, 15f, "0.5", 0f, false)]
 	public void Fuel_burn_follows_the_slider_or_under_cruise_the_slope(bool cruise, float pitch, string slider, float burn, bool redSmiley)
 	{
