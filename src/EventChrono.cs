@@ -10,7 +10,7 @@ public class EventChrono : MonoBehaviour {
 	private float chrono;
 
 	// Use this for initialization
-	void Start () {
+	void OnEnable () {
 		chrono=0;
 		chronoStart=true;
 	}

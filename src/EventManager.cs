@@ -97,7 +97,7 @@ public class EventManager : MonoBehaviour {
 			SucessEvent.SetActiveRecursively (true);
 			SucessEvent.GetComponent<EventChrono>().enabled = true;
 			break;
-		// Re-enabling EventChrono restarts the group's two-second display.
+		// Reactivating the group restarts its EventChrono's two-second display.
 		case EventMessage.CrashFailure :
 			BadGoodPoints.SetActiveRecursively(false);
 			BadGoodPoints.active=true;

@@ -316,7 +316,9 @@ public class JobTests
 		Do(host, "alert FeuSuccess", "run 1", "alert StopFailure", "run 0.5");
 		Assert.True(Active("UI/InGameUI/MessageEvent/BadGoodPoints/StopFailure"));
 		Assert.False(Active("UI/InGameUI/MessageEvent/BadGoodPoints/FeuSuccess"));
-		Do(host, "run 0.6");
+		Do(host, "run 1.1");
+		Assert.True(Active("UI/InGameUI/MessageEvent/BadGoodPoints/StopFailure"));
+		Do(host, "run 0.5");
 		Assert.False(Active("UI/InGameUI/MessageEvent/BadGoodPoints"));
 		Assert.False(Active("UI/InGameUI/MessageEvent/AlertesLittle"));
 		Assert.True(Active("UI/InGameUI/MessageEvent/AlertesVit"));

@@ -67,8 +67,29 @@ namespace UnityEngine
 
 		public Transform transform { get; private set; }
 
-		/// <summary>The object's own flag: its components run while it is set, whatever the parents.</summary>
-		public bool active { get; set; } = true;
+		bool isActive = true;
+
+		/// <summary>
+		/// The object's own flag: its components run while it is set, whatever the parents. A change
+		/// calls OnEnable or OnDisable on its enabled behaviours.
+		/// </summary>
+		public bool active
+		{
+			get { return isActive; }
+			set
+			{
+				if (isActive == value)
+				{
+					return;
+				}
+				isActive = value;
+				foreach (Behaviour behaviour in GetComponents(typeof(Behaviour)))
+				{
+					if (behaviour.enabled)
+						Engine.Call(behaviour, value ? "OnEnable" : "OnDisable");
+				}
+			}
+		}
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
@@ -216,7 +237,7 @@ namespace UnityEngine
 	{
 		bool isEnabled = true;
 
-		/// <summary>A change calls OnEnable or OnDisable.</summary>
+		/// <summary>A change calls OnEnable or OnDisable while the object is active.</summary>
 		public bool enabled
 		{
 			get { return isEnabled; }
@@ -227,7 +248,8 @@ namespace UnityEngine
 					return;
 				}
 				isEnabled = value;
-				Engine.Call(this, value ? "OnEnable" : "OnDisable");
+				if (gameObject.active)
+					Engine.Call(this, value ? "OnEnable" : "OnDisable");
 			}
 		}
 	}
