@@ -210,13 +210,13 @@ public class EventManager : MonoBehaviour {
 				if(alertBigFeu==false){
 					Debug.Log("feu");
 					alertBigFeu=true;
+					AlertesBig.GetComponent<EventProgressBar>().Target = Target;
 					AlertesBig.SetActiveRecursively(false);
 					AlertesBig.active=true;
 					LongFondAlertes.active=true;
 					AlerteFeuRouge.active=true;
 					AlerteProgressBar.SetActiveRecursively(true);
 					AlerteProgressBar.GetComponent<UISlider>().sliderValue=1;
-					AlertesBig.GetComponent<EventProgressBar>().Target = Target;
 					AlertesBig.GetComponent<EventProgressBar>().enabled = true;
 				}else{
 					// Swapping colour keeps the running progress bar and its target unchanged.
@@ -225,13 +225,13 @@ public class EventManager : MonoBehaviour {
 					AlerteFeuRouge.active=true;
 				}
 			}else{
+				AlertesBig.GetComponent<EventProgressBar>().Target = Target;
 				AlertesBig.SetActiveRecursively(false);
 				AlertesBig.active=true;
 				LongFondAlertes.active=true;
 				AlerteFeuRouge.active=true;
 				AlerteProgressBar.SetActiveRecursively(true);
 				AlerteProgressBar.GetComponent<UISlider>().sliderValue=1;
-				AlertesBig.GetComponent<EventProgressBar>().Target = Target;
 				AlertesBig.GetComponent<EventProgressBar>().enabled = true;
 			}
 			break;
@@ -240,13 +240,13 @@ public class EventManager : MonoBehaviour {
 			if(AlertesBig.active==true){
 				if(alertBigFeu==false){
 					alertBigFeu=true;
+					AlertesBig.GetComponent<EventProgressBar>().Target = Target;
 					AlertesBig.SetActiveRecursively(false);
 					AlertesBig.active=true;
 					LongFondAlertes.active=true;
 					AlerteFeuVert.active=true;
 					AlerteProgressBar.SetActiveRecursively(true);
 					AlerteProgressBar.GetComponent<UISlider>().sliderValue=1;
-					AlertesBig.GetComponent<EventProgressBar>().Target = Target;
 					AlertesBig.GetComponent<EventProgressBar>().enabled = true;
 				}else{
 					AlerteFeuOrange.active=false;
@@ -254,13 +254,13 @@ public class EventManager : MonoBehaviour {
 					AlerteFeuVert.active=true;
 				}
 			}else{
+				AlertesBig.GetComponent<EventProgressBar>().Target = Target;
 				AlertesBig.SetActiveRecursively(false);
 				AlertesBig.active=true;
 				LongFondAlertes.active=true;
 				AlerteFeuVert.active=true;
 				AlerteProgressBar.SetActiveRecursively(true);
 				AlerteProgressBar.GetComponent<UISlider>().sliderValue=1;
-				AlertesBig.GetComponent<EventProgressBar>().Target = Target;
 				AlertesBig.GetComponent<EventProgressBar>().enabled = true;
 			}
 			break;
@@ -270,13 +270,13 @@ public class EventManager : MonoBehaviour {
 				if(alertBigFeu==false){
 					Debug.Log("feu");
 					alertBigFeu=true;
+					AlertesBig.GetComponent<EventProgressBar>().Target = Target;
 					AlertesBig.SetActiveRecursively(false);
 					AlertesBig.active=true;
 					LongFondAlertes.active=true;
 					AlerteFeuOrange.active=true;
 					AlerteProgressBar.SetActiveRecursively(true);
 					AlerteProgressBar.GetComponent<UISlider>().sliderValue=1;
-					AlertesBig.GetComponent<EventProgressBar>().Target = Target;
 					AlertesBig.GetComponent<EventProgressBar>().enabled = true;
 				}else{
 					AlerteFeuRouge.active=false;
@@ -284,13 +284,13 @@ public class EventManager : MonoBehaviour {
 					AlerteFeuOrange.active=true;
 				}
 			}else{
+				AlertesBig.GetComponent<EventProgressBar>().Target = Target;
 				AlertesBig.SetActiveRecursively(false);
 				AlertesBig.active=true;
 				LongFondAlertes.active=true;
 				AlerteFeuOrange.active=true;
 				AlerteProgressBar.SetActiveRecursively(true);
 				AlerteProgressBar.GetComponent<UISlider>().sliderValue=1;
-				AlertesBig.GetComponent<EventProgressBar>().Target = Target;
 				AlertesBig.GetComponent<EventProgressBar>().enabled = true;
 			}
 			break;
@@ -303,13 +303,13 @@ public class EventManager : MonoBehaviour {
 				// Clearing the flag lets the next light alert rebuild the panel instead of only
 				// changing colour.
 				alertBigFeu=false;
+				AlertesBig.GetComponent<EventProgressBar>().Target = Target;
 				AlertesBig.SetActiveRecursively(false);
 				AlertesBig.active=true;
 				LongFondAlertes.active=true;
 				AlerteStop.active=true;
 				AlerteProgressBar.SetActiveRecursively(true);
 				AlerteProgressBar.GetComponent<UISlider>().sliderValue=1;
-				AlertesBig.GetComponent<EventProgressBar>().Target = Target;
 				AlertesBig.GetComponent<EventProgressBar>().enabled = true;
 			}
 			break;
@@ -319,13 +319,13 @@ public class EventManager : MonoBehaviour {
 			if(AlertesBig.active==false)
 			{
 				alertBigFeu=false;
+				AlertesBig.GetComponent<EventProgressBar>().Target = Target;
 				AlertesBig.SetActiveRecursively(false);
 				AlertesBig.active=true;
 				LongFondAlertes.active=true;
 				AlerteTraffic.active=true;
 				AlerteProgressBar.SetActiveRecursively(true);
 				AlerteProgressBar.GetComponent<UISlider>().sliderValue=1;
-				AlertesBig.GetComponent<EventProgressBar>().Target = Target;
 				AlertesBig.GetComponent<EventProgressBar>().enabled = true;
 			}
 			break;

@@ -7,14 +7,14 @@ using UnityEngine;
 /// </summary>
 public class EventProgressBar : MonoBehaviour
 {
-    private static GameObject Alertes;
-    private static GameObject AlerteProgressBar;
+    private GameObject Alertes;
+    private GameObject AlerteProgressBar;
 
     public Transform Truck;
     public Transform Target;
     private float TotalDistance;
 
-    private void Start()
+    private void OnEnable()
     {
         Alertes = gameObject;
         AlerteProgressBar = Alertes.transform.FindChild("AlerteProgressBar").gameObject;

@@ -117,6 +117,29 @@ public class RuleTests
 		Assert.Equal(bar, Slider(big + "AlerteProgressBar"));
 	}
 
+	[Fact]
+	public void Each_progress_bar_measures_toward_its_own_target_from_when_its_alert_opens()
+	{
+		Host host = Stage(2);
+		string big = "UI/InGameUI/MessageEvent/AlertesBig/";
+		Do(host, "alert AlerteTraffic CarFollow", "run 0.1", "alert AlerteStop StopSign", "run 0.1");
+		Assert.True(Active(big + "AlerteStop"));
+		Assert.Equal(1f, Slider(big + "AlerteProgressBar"), 2);
+
+		GameObject other = new GameObject("OtherAlert");
+		new GameObject("AlerteProgressBar").transform.parent = other.transform;
+		other.transform.FindChild("AlerteProgressBar").gameObject.AddComponent<UISlider>().sliderValue = 1;
+		EventProgressBar bar = other.AddComponent<EventProgressBar>();
+		bar.enabled = false;
+		bar.Truck = O("Truck").transform;
+		bar.Target = O("End").transform;
+		bar.enabled = true;
+		O("Truck").transform.position = new Vector3(0, 0, 300);
+		Do(host, "run 0.1");
+		Assert.Equal(0.5f, Slider(big + "AlerteProgressBar"), 2);
+		Assert.Equal(0.7f, other.transform.FindChild("AlerteProgressBar").GetComponent<UISlider>().sliderValue, 2);
+	}
+
 	[Theory]
 	[InlineData(null, "idSpeed")]
 	[InlineData("OnClickEN", "SPEED")]
