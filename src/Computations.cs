@@ -348,7 +348,7 @@ public class Computations : MonoBehaviour {
 			
 			labelFailed.active = false;
 		
-			string strConsuMoy = globalConsumptionMoy.ToString();
+			string strConsuMoy = globalConsumptionMoy.ToString(System.Globalization.CultureInfo.InvariantCulture);
 			// Truncates to two decimals when the text has more than three after the point; "." is
 			// then shown as ",". Example: "12.34567" becomes "12,34 L/100".
 			if(strConsuMoy.Contains(".") && strConsuMoy.Substring(strConsuMoy.LastIndexOf('.')).Length > 4)
@@ -358,7 +358,7 @@ public class Computations : MonoBehaviour {
 			strConsuMoy = strConsuMoy.Replace('.',',') + " L/100";
 			results.transform.FindChild("Consu").FindChild("Text").GetComponent<UILabel>().text = strConsuMoy;
 			
-			strConsuMoy = ThreeStarsGlobalConsumptionMoy.ToString();
+			strConsuMoy = ThreeStarsGlobalConsumptionMoy.ToString(System.Globalization.CultureInfo.InvariantCulture);
 			if(strConsuMoy.Contains(".") && strConsuMoy.Substring(strConsuMoy.LastIndexOf('.')).Length > 4)
 			{
 				strConsuMoy = strConsuMoy.Remove(strConsuMoy.LastIndexOf('.')+3);
@@ -366,7 +366,7 @@ public class Computations : MonoBehaviour {
 			strConsuMoy = strConsuMoy.Replace('.',',') + " L/100";
 			results.transform.FindChild("Consu").FindChild("Goal").FindChild("Text").GetComponent<UILabel>().text = strConsuMoy;
 		
-			string strSpeed = globalSpeedMoy.ToString();
+			string strSpeed = globalSpeedMoy.ToString(System.Globalization.CultureInfo.InvariantCulture);
 			if(strSpeed.Contains(".") && strSpeed.Substring(strSpeed.LastIndexOf('.')).Length > 4)
 			{
 				strSpeed = strSpeed.Remove(strSpeed.LastIndexOf('.')+3);
@@ -375,7 +375,7 @@ public class Computations : MonoBehaviour {
 			results.transform.FindChild("Speed").FindChild("Text").GetComponent<UILabel>().text = strSpeed;
 			
 			// Goal speed is the average needed to finish exactly on the three-star time.
-			string strSpeedGoal = (globalDistanceKm / (ThreeStarsTotalChrono/3600)).ToString();
+			string strSpeedGoal = (globalDistanceKm / (ThreeStarsTotalChrono/3600)).ToString(System.Globalization.CultureInfo.InvariantCulture);
 			if(strSpeedGoal.Contains(".") && strSpeedGoal.Substring(strSpeedGoal.LastIndexOf('.')).Length > 4)
 			{
 				strSpeedGoal = strSpeedGoal.Remove(strSpeedGoal.LastIndexOf('.')+3);
@@ -388,14 +388,14 @@ public class Computations : MonoBehaviour {
 			string strTime = "";
 			
 			// Example: 125.5 s gives minutes 2 and seconds 5.5, shown as 2'5"5. The split on '.'
-			// relies on the current culture formatting with a point.
+			// reads the text written with a point whatever the culture.
 			if(ThreeStarsTotalChrono > 60)
 			{
 				minutes = Mathf.FloorToInt(ThreeStarsTotalChrono/60);
 			}		
 			seconds = ThreeStarsTotalChrono - (minutes * 60);
 			
-			string[] variablesSplit = seconds.ToString().Split('.');
+			string[] variablesSplit = seconds.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.');
 			string strSeconds = variablesSplit[0];
 			string strCentiemes;
 			if(variablesSplit.Length >= 2)
@@ -422,7 +422,7 @@ public class Computations : MonoBehaviour {
 			}		
 			seconds = totalChrono - (minutes * 60);
 			
-			variablesSplit = seconds.ToString().Split('.');
+			variablesSplit = seconds.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.');
 			strSeconds = variablesSplit[0];
 			
 			if(variablesSplit.Length >= 2)

@@ -110,8 +110,8 @@ public class Etape1Computations : MonoBehaviour {
 		// 15.25.
 		float second2 = totalChrono-minute*60;
 		// The float is split on '.' to separate whole seconds from the fraction; the text of the
-		// float follows the current culture's number format.
-		string[] secondSplited = second2.ToString().Split('.');
+		// float is written with a point whatever the culture.
+		string[] secondSplited = second2.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.');
 		second = secondSplited[0];
 		// A whole number of seconds yields no fraction part, so "0" stands in; otherwise at most
 		// two digits are kept, e.g. "15.2537" gives lag "25".

@@ -131,10 +131,9 @@ public class Lang : MonoBehaviour
 		idsIt.Add("La regolazione dei deflettori consente di ottimizzare\nl'aerodinamica dell'attacco");
 		idsEs.Add("El ajuste de los deflectores permite optimizar la\naerodinámica del enganche.");
 		
-		// The German slot holds an empty string, so this entry shows nothing in German.
-		idsEn.Add("ANHANGERKUPPLUNG");
+		idsEn.Add("TRAILER COUPLING");
 		idsFr.Add("ATTACHE DE LA REMORQUE");
-		idsDe.Add("");
+		idsDe.Add("ANHANGERKUPPLUNG");
 		idsIt.Add("GANCIO DA TRAINO");
 		idsEs.Add("ENGANCHE DE REMOLQUE");
 
