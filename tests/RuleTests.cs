@@ -127,8 +127,10 @@ public class RuleTests
 		Assert.Equal(1f, Slider(big + "AlerteProgressBar"), 2);
 
 		GameObject other = new GameObject("OtherAlert");
-		new GameObject("AlerteProgressBar").transform.parent = other.transform;
-		other.transform.FindChild("AlerteProgressBar").gameObject.AddComponent<UISlider>().sliderValue = 1;
+		GameObject otherBar = new GameObject("AlerteProgressBar");
+		otherBar.transform.parent = other.transform;
+		UISlider otherSlider = otherBar.AddComponent<UISlider>();
+		otherSlider.sliderValue = 1;
 		EventProgressBar bar = other.AddComponent<EventProgressBar>();
 		bar.enabled = false;
 		bar.Truck = O("Truck").transform;
@@ -137,7 +139,7 @@ public class RuleTests
 		O("Truck").transform.position = new Vector3(0, 0, 300);
 		Do(host, "run 0.1");
 		Assert.Equal(0.5f, Slider(big + "AlerteProgressBar"), 2);
-		Assert.Equal(0.7f, other.transform.FindChild("AlerteProgressBar").GetComponent<UISlider>().sliderValue, 2);
+		Assert.Equal(0.7f, otherSlider.sliderValue, 2);
 	}
 
 	[Theory]
