@@ -8,8 +8,7 @@ using System.Collections.Generic;
 public class Lang : MonoBehaviour 
 {
 	/// <summary>
-	/// Stays at OO until a language button is clicked; LoadManager waits for this to become
-	/// non-zero.
+	/// Stays at OO until a language button is clicked; LoadManager waits for this to change.
 	/// </summary>
 	private static LangId lang;
 

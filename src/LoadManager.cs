@@ -45,9 +45,9 @@ public class LoadManager : MonoBehaviour
 			}
 		}
 
-		// Zero stands for no language chosen. This check runs every frame, even while the timer is
+		// OO stands for no language chosen. This check runs every frame, even while the timer is
 		// still counting.
-		if((int)(Lang.GetCurrentLang())!=0)
+		if(Lang.GetCurrentLang()!=LangId.OO)
 		{
 			langBar.SetActiveRecursively(false);
 			Application.LoadLevel ("Menus_Principaux");
