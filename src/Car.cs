@@ -571,14 +571,9 @@ public class Car : MonoBehaviour {
 			stopIA=true;	
 		}
 		else{
-			float diff = targetSpeedKmH;
-			
-			if(diff==0)
-				diff=0.00001f;
-			
 			// Outside a ±1.33 band, the car drives below the target and brakes above it.
-			if(Mathf.Abs(currentVelocitKmH-diff)>1.33f){
-				if(currentVelocitKmH<diff){
+			if(Mathf.Abs(currentVelocitKmH-targetSpeedKmH)>1.33f){
+				if(currentVelocitKmH<targetSpeedKmH){
 					stopIA=false;							
 				}
 				else{
