@@ -105,25 +105,25 @@ public class Etape1Computations : MonoBehaviour {
 
 		string timeString;
 		int minute = Mathf.FloorToInt(totalChrono/60);
-		string second, lag;
+		string second, centiemes;
 		// Seconds left over after whole minutes, fraction kept; e.g. 75.25 s gives minute 1 and
 		// 15.25.
-		float second2 = totalChrono-minute*60;
+		float seconds = totalChrono-minute*60;
 		// The float is split on '.' to separate whole seconds from the fraction; the text of the
 		// float is written with a point whatever the culture.
-		string[] secondSplited = second2.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.');
+		string[] secondSplited = seconds.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.');
 		second = secondSplited[0];
 		// A whole number of seconds yields no fraction part, so "0" stands in; otherwise at most
-		// two digits are kept, e.g. "15.2537" gives lag "25".
+		// two digits are kept, e.g. "15.2537" gives centiemes "25".
 		if( secondSplited.Length >=2 ){
-			lag = secondSplited[1];
-			lag = lag.Substring(0,Mathf.Min(2,lag.Length));
+			centiemes = secondSplited[1];
+			centiemes = centiemes.Substring(0,Mathf.Min(2,centiemes.Length));
 		} else {
-			lag = "0";
+			centiemes = "0";
 		}
 				
 		// Shown as minutes'seconds"fraction, e.g. 75.25 s becomes 1'15"25.
-		timeString = minute.ToString()+"'"+second+"\""+lag;
+		timeString = minute.ToString()+"'"+second+"\""+centiemes;
 		Results.transform.FindChild("Time").FindChild("Text").GetComponent<UILabel>().text = timeString;
 
 		GameObject Star1 = Stars.transform.FindChild("Star1").gameObject;
