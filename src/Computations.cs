@@ -527,10 +527,10 @@ public class Computations : MonoBehaviour {
 		ShowInGameUI();
 		
 		startChrono = true;
-        GameObject truckJam = GameObject.Find("TrafficJam");
-        if(truckJam != null)
+        GameObject trafficJam = GameObject.Find("TrafficJam");
+        if(trafficJam != null)
         {
-            truckJam.SetActiveRecursively(true);
+            trafficJam.SetActiveRecursively(true);
             Debug.Log("Find Jam");
         }
 	}
